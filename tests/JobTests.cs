@@ -64,7 +64,7 @@ public class JobTests
         Assert.True(Phone.Media.IsPlaying());
         Phone.Run("gaze Replay", "click");
         Assert.InRange(Phone.Media.GetCurrentTimeMs(), 0, 100);
-        Phone.Run("gaze NextVideo", "click", "wait 0.3");
+        Phone.Run("gaze NextVideo", "click", "wait 0.5");
         Assert.Equal("long.mp4", player.VideoName);
         // Hours are dropped: 1 h 2 min 5 s reads 02:05.
         Assert.Equal("02:05", controls.totalTime.text);

@@ -31,10 +31,11 @@ static class Phone
         Host.Start(videos);
     }
 
-    /// <summary>Loads the player scene and gives its video time to get ready.</summary>
+    /// <summary>Loads the player scene and waits, up to 10 s, for its video to get ready.</summary>
     public static VideoController Player ()
     {
-        Run("load Player", "wait 0.3");
+        Run("load Player", "wait 0.1");
+        for (int frames = 0; frames < 300 && !VideoController.Instance.vidReady; frames++) Run("gaze");
         return VideoController.Instance;
     }
 

@@ -52,8 +52,8 @@ public class RuleTests
     {
         Phone.Start("short.mp4", "long.mp4");
         SessionData.VideoName = "lost.mp4";
-        var player = Phone.Player();
-        Phone.Run("click");
+        Phone.Run("load Player", "wait 0.5", "click");
+        var player = VideoController.Instance;
         Assert.True(player.waitText.activeSelf);
         Assert.False(player.controls.Container.activeSelf);
         Phone.Run("call VideoController LoadNextVideo");
