@@ -149,7 +149,7 @@ public class AppSettings : MonoBehaviour
         // string.
         try
         {
-            var androidJavaClass = new AndroidJavaClass("android.os.Build");
+            using var androidJavaClass = new AndroidJavaClass("android.os.Build");
             var modelObj = androidJavaClass.GetStatic<string>("MODEL");
             var manufacturerObj = androidJavaClass.GetStatic<string>("MANUFACTURER");
             return $"{manufacturerObj} {modelObj}";

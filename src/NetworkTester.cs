@@ -89,5 +89,6 @@ public class NetworkTester : MonoBehaviour
             NetworkAvailable = false;
             ShowWarning();
         }
+        www.Dispose();
     }
 }

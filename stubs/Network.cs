@@ -24,7 +24,7 @@ namespace UnityEngine
                 : NetworkReachability.NotReachable;
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task<string> request;
@@ -39,11 +39,14 @@ namespace UnityEngine
         /// <summary>Empty on success, the failure's message otherwise.</summary>
         public string error => isDone ? request.Result : null;
 
+        /// <summary>Nothing is held once the request ends: the client is shared.</summary>
+        public void Dispose () { }
+
         static async Task<string> Get (string url)
         {
             try
             {
-                var response = await client.GetAsync(url);
+                using var response = await client.GetAsync(url);
                 return response.IsSuccessStatusCode ? "" : $"{(int)response.StatusCode} {response.ReasonPhrase}";
             }
             catch (Exception e)
