@@ -6,13 +6,11 @@ using VRStandardAssets.Utils;
 /// VideoControls.cs
 /// This class manages the video player controls state and transitions
 /// Also gives access to the main VideoController.cs to play the methods on the video player
+/// Manages the gaze controls panel, turning holds on fast forward and rewind into repeated
+/// seeks and tracking whether the gaze is over any control.
 /// </summary>
 public class VideoControls : MonoBehaviour
 {
-    /// <summary>
-    /// Manages the gaze controls panel, turning holds on fast forward and rewind into repeated
-    /// seeks and tracking whether the gaze is over any control.
-    /// </summary>
     public GameObject Container;
 
     //pitch and yaw realtive to the main camera
