@@ -76,24 +76,23 @@ public class AppSettings : MonoBehaviour
 
                 // Android returns one app media folder per shared storage volume, which is how
                 // removable cards are reached here.
-                var methodGetExternalStorageFiles =
+                var methodGetExternalMediaDirs =
                     AndroidJNIHelper.GetMethodID(context, "getExternalMediaDirs", "()[Ljava/io/File;");
 
                 var jniFilesArray =
                     AndroidJNI.CallObjectMethod(currentActivity.GetRawObject(),
-                        methodGetExternalStorageFiles, new jvalue[] { });
+                        methodGetExternalMediaDirs, new jvalue[] { });
 
                 var numFiles = AndroidJNI.GetArrayLength(jniFilesArray);
                 testing.AppendLine("externalDirs: " + numFiles);
 
-                var externalDirU = string.Empty;
                 var fileList = new List<string>();
                 for (var i = 0; i < numFiles; i++)
                 {
                     var file = AndroidJNI.GetObjectArrayElement(jniFilesArray, i);
 
-                    var path1 = AndroidJNI.CallStringMethod(file, methodID_File_getPath, new jvalue[] { });
-                    fileList.Add(path1);
+                    var filePath = AndroidJNI.CallStringMethod(file, methodID_File_getPath, new jvalue[] { });
+                    fileList.Add(filePath);
                 }
 
                 // Any failure before this point leaves paths as the empty list created above, so
@@ -122,18 +121,18 @@ public class AppSettings : MonoBehaviour
         {
             // If no folder starts with the primary path, Find returns null, Replace throws, and
             // the catch returns an empty list.
-            var separateCardPath = paths.Find(x => x.StartsWith(externalStoragePath));
+            var primaryMediaPath = paths.Find(x => x.StartsWith(externalStoragePath));
 
             // The first media folder under the primary storage path gives the app-specific suffix.
             // For example, with primary "/storage/emulated/0" and folders
             // "/storage/emulated/0/Android/media/pkg" and "/storage/ABCD-1234/Android/media/pkg",
             // the suffix is "/Android/media/pkg", and stripping it leaves "/storage/emulated/0"
             // and "/storage/ABCD-1234".
-            var cardRootFolderPath = separateCardPath.Replace(externalStoragePath, string.Empty);
+            var mediaFolderSuffix = primaryMediaPath.Replace(externalStoragePath, string.Empty);
 
             foreach (var file in paths)
             {
-                cardFolders.Add(file.Replace(cardRootFolderPath, string.Empty));
+                cardFolders.Add(file.Replace(mediaFolderSuffix, string.Empty));
             }
         }
         catch (Exception e)
